@@ -83,8 +83,10 @@ namespace webapiControl.Clases
                     cnnx.Close();
 
                 // The failure goes through the error overload, which calls this method again with
-                // the error bit set to 1. It is then written to the trace and error logs.
-                Graba_Sesion_Trace(pAmbiente, pUsuario, pClave, pId_Num_Aplicacion, pNom_Equipo, Id_Num_cnxSesion, Forma_Base, SP.sql, true, mensajeError);
+                // the error bit set to 1, once: a failure of that call is only written to the trace
+                // and error logs.
+                if (pBit_Error == 0)
+                    Graba_Sesion_Trace(pAmbiente, pUsuario, pClave, pId_Num_Aplicacion, pNom_Equipo, Id_Num_cnxSesion, Forma_Base, SP.sql, true, mensajeError);
 
                 GrabaTrace(pUsuario, SP.sql, true, mensajeError);
 
