@@ -12,8 +12,9 @@ sql_port=$(grep -o 'key="servidor" value="127.0.0.1,[0-9]*"' "$root/src/Web.conf
 run=$root/.run
 mkdir -p "$run/logs" "$run/tmp" "$run/trazas/trace"
 
-dotnet build "$root/src/webapiControl.csproj" -nologo -v q
-dotnet build "$root/stubs/SqlServer/SqlServer.csproj" -nologo -v q -o "$root/stubs/SqlServer/bin"
+for proyecto in src/webapiControl.csproj stubs/SqlServer/SqlServer.csproj; do
+  dotnet build "$root/$proyecto" -nologo > "$run/logs/build.log" || { cat "$run/logs/build.log"; exit 1; }
+done
 
 pids=()
 stop() { trap - INT TERM EXIT; kill "${pids[@]}" 2>/dev/null || true; wait 2>/dev/null || true; }
@@ -35,5 +36,10 @@ sed -e "s|@RUN@|$run|g" -e "s|@SRC@|$root/src|g" -e "s|@PORT@|$port|g" -e "s|@FA
 nginx -p "$run" -c "$run/nginx.conf" &
 pids+=($!)
 
+# Ready when the home page answers (its first request also compiles the views).
+until curl -s -o /dev/null "http://127.0.0.1:$port/"; do
+  kill -0 "${pids[@]}" 2>/dev/null || { echo "start failed: see $run/logs/" >&2; exit 1; }
+  sleep 1
+done
 echo "webapiControl: http://127.0.0.1:$port/ (Ctrl-C stops it)"
 wait

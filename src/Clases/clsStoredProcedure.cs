@@ -31,14 +31,19 @@ namespace webapiControl.Clases
         public DataSet exec(string procedure)
         {
             string nombre = procedure.Trim();
+            List<string> marcadores = new List<string>();
             List<string> valores = new List<string>();
-            SqlCommand comando = new SqlCommand(nombre, conexion);
-            comando.CommandType = CommandType.StoredProcedure;
+            SqlCommand comando = new SqlCommand();
+            comando.Connection = conexion;
             foreach (object valor in parametros)
             {
-                comando.Parameters.Add(new SqlParameter { Value = valor ?? DBNull.Value });
+                string marcador = "@p" + marcadores.Count;
+                comando.Parameters.AddWithValue(marcador, valor ?? DBNull.Value);
+                marcadores.Add(marcador);
                 valores.Add(TextoSql(valor));
             }
+            // The values go by position, as typed parameters of the call.
+            comando.CommandText = "exec " + nombre + " " + string.Join(", ", marcadores);
             sql = "exec " + nombre + " " + string.Join(", ", valores);
 
             DataSet resultado = new DataSet();
