@@ -24,6 +24,10 @@ trap stop INT TERM EXIT
 dotnet "$root/stubs/SqlServer/bin/SqlServer.dll" --port "$sql_port" --login webapi_log --password ClaveLog2026 \
   > "$run/logs/sqlserver.log" 2>&1 &
 pids+=($!)
+until grep -q listening "$run/logs/sqlserver.log"; do
+  kill -0 "${pids[@]}" 2>/dev/null || { cat "$run/logs/sqlserver.log" >&2; exit 1; }
+  sleep 0.2
+done
 
 # Traces are written under the server's working folder (ruta_inicial in Web.config is relative);
 # MONO_IOMAP lets the backslashes that TraceLog joins paths with stand.
@@ -37,7 +41,7 @@ nginx -p "$run" -c "$run/nginx.conf" &
 pids+=($!)
 
 # Ready when the home page answers (its first request also compiles the views).
-until curl -s -o /dev/null "http://127.0.0.1:$port/"; do
+until curl -sf -o /dev/null "http://127.0.0.1:$port/"; do
   kill -0 "${pids[@]}" 2>/dev/null || { echo "start failed: see $run/logs/" >&2; exit 1; }
   sleep 1
 done

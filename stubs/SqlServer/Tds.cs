@@ -25,7 +25,7 @@ namespace SqlServerStub
             switch (V)
             {
                 case null: return "NULL";
-                case string s: return "'" + (s.Length > 100 ? s.Substring(0, 100) + "...(" + s.Length + " chars)" : s) + "'";
+                case string s: return "'" + (s.Length > 4000 ? s.Substring(0, 4000) + "...(" + s.Length + " chars)" : s) + "'";
                 case bool x: return x ? "1" : "0";
                 case DateTime f: return "'" + f.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture) + "'";
                 default: return Convert.ToString(V, CultureInfo.InvariantCulture);
