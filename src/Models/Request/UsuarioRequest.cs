@@ -1,14 +1,11 @@
 namespace webapiControl.Models.Request
 {
-    public class UsuarioRequest
+    /// <summary>
+    /// The sign-in fields themselves (AccesoController reads them straight from the request) and
+    /// the user that the call is about.
+    /// </summary>
+    public class UsuarioRequest : EntradaRequest
     {
-        public int Id_Ambiente { get; set; }
-        public string Usuario { get; set; }
-        public string Clave { get; set; }
-        public int Aplicacion { get; set; }
-        public string Equipo { get; set; }
-        public int Sesion { get; set; }
-        public string Pantalla { get; set; }
         public int Id_Usuario { get; set; }
     }
 }
