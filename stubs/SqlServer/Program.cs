@@ -17,7 +17,6 @@ namespace SqlServerStub
         {
             int port = 0;
             string login = null, password = null;
-            string users = Path.Combine(AppContext.BaseDirectory, "usuarios.txt");
             for (int i = 0; i < args.Length; i += 2)
             {
                 string valor = i + 1 < args.Length ? args[i + 1] : null;
@@ -26,17 +25,16 @@ namespace SqlServerStub
                     case "--port": port = int.Parse(valor); break;
                     case "--login": login = valor; break;
                     case "--password": password = valor; break;
-                    case "--users": users = valor; break;
                     default: login = null; i = args.Length; break;
                 }
             }
             if (port <= 0 || login == null || password == null)
             {
-                Console.Error.WriteLine("usage: SqlServer --port <n> --login <login> --password <password> [--users <file>]");
+                Console.Error.WriteLine("usage: SqlServer --port <n> --login <login> --password <password>");
                 return 2;
             }
 
-            var procedimientos = new Procedimientos(users);
+            var procedimientos = new Procedimientos(Path.Combine(AppContext.BaseDirectory, "usuarios.txt"));
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Console.WriteLine("listening on 127.0.0.1:" + port);

@@ -61,17 +61,14 @@ namespace SqlServerStub
             {
                 case 0x26: // INTN
                     v.Tipo = Tipo.Int; v.Largo = U8(); n = U8();
-                    if (n == 1) v.V = (long)U8();
-                    else if (n == 2) v.V = (long)(short)U16();
-                    else if (n == 4) v.V = (long)(int)U32();
-                    else if (n == 8) v.V = (long)U64();
+                    if (n == 4) v.V = (long)(int)U32();
                     break;
                 case 0x68: // BITN
                     v.Tipo = Tipo.Bit; U8(); n = U8();
                     if (n > 0) v.V = Bytes(n)[0] != 0;
                     break;
                 case 0x6A: // DECIMALN
-                case 0x6C: // NUMERICN
+                case 0x6C: // NUMERICN, as SqlClient sends a decimal
                     v.Tipo = Tipo.Dec; U8(); v.Precision = U8(); v.Escala = U8(); n = U8();
                     if (n > 0)
                     {
@@ -84,25 +81,20 @@ namespace SqlServerStub
                     break;
                 case 0x6D: // FLTN
                     v.Tipo = Tipo.Flt; U8(); n = U8();
-                    if (n == 4) v.V = (double)BitConverter.ToSingle(Bytes(4), 0);
-                    else if (n == 8) v.V = BitConverter.ToDouble(Bytes(8), 0);
+                    if (n == 8) v.V = BitConverter.ToDouble(Bytes(8), 0);
                     break;
-                case 0x6F: // DATETIMN: days since 1900-01-01 and 1/300 s (or smalldatetime: days and minutes)
+                case 0x6F: // DATETIMN: days since 1900-01-01 and 1/300 s
                     v.Tipo = Tipo.Fecha; U8(); n = U8();
-                    if (n == 4) v.V = Base.AddDays(U16()).AddMinutes(U16());
-                    else if (n == 8) v.V = Base.AddDays((int)U32()).AddTicks((long)Math.Round(U32() * (10000000m / 300m)));
+                    if (n == 8) v.V = Base.AddDays((int)U32()).AddTicks((long)Math.Round(U32() * (10000000m / 300m)));
                     break;
                 case 0xE7: // NVARCHAR
-                case 0xEF: // NCHAR
-                case 0xA7: // VARCHAR
-                case 0xAF: // CHAR
                     v.Tipo = Tipo.Texto;
                     int maximo = U16();
                     Bytes(5); // collation
                     byte[] texto;
                     if (maximo == 0xFFFF) texto = Plp();
                     else { n = U16(); texto = n == 0xFFFF ? null : Bytes(n); }
-                    if (texto != null) v.V = (tipo == 0xE7 || tipo == 0xEF ? Encoding.Unicode : Encoding.Latin1).GetString(texto);
+                    if (texto != null) v.V = Encoding.Unicode.GetString(texto);
                     break;
                 default:
                     throw new NotSupportedException("TDS type 0x" + tipo.ToString("X2") + " not supported");
