@@ -322,7 +322,7 @@ namespace webapiControl.Clases
                         try
                         {
                             StreamWriter w = new StreamWriter(errorFile.ToString(), true);
-                            string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:hh}:{0:mm}:{0:ss}", DateTime.Now);
+                            string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                             // Each line holds the command, two tabs, "-->", two tabs and the local
                             // time.
                             string line = string.Format("{0}\t\t{1}\t\t{2}", strnewLine, "-->", dateTime);
@@ -346,7 +346,7 @@ namespace webapiControl.Clases
                         string archivo_error = System.Configuration.ConfigurationManager.AppSettings["archivo_error"].ToString();
                         string errorFile = ruta_archivos + archivo_error;
                         StreamWriter w = new StreamWriter(errorFile.ToString(), true);
-                        string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:hh}:{0:mm}:{0:ss}", DateTime.Now);
+                        string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                         string line = string.Format("{0}\t\t{1}\t\t{2}", ex.Message, "-->", dateTime);
                         w.WriteLine(line);
                         w.Close();
@@ -391,7 +391,7 @@ namespace webapiControl.Clases
                         try
                         {
                             StreamWriter w = new StreamWriter(errorFile.ToString(), true);
-                            string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:hh}:{0:mm}:{0:ss}", DateTime.Now);
+                            string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                             string line = string.Format("{0}\t\t{1}\t\t{2}", strnewLine, "-->", dateTime);
 
                             w.WriteLine(line);
@@ -411,7 +411,7 @@ namespace webapiControl.Clases
                         string archivo_error = System.Configuration.ConfigurationManager.AppSettings["archivo_error"].ToString();
                         string errorFile = ruta_archivos + archivo_error;
                         StreamWriter w = new StreamWriter(errorFile.ToString(), true);
-                        string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:hh}:{0:mm}:{0:ss}", DateTime.Now);
+                        string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                         string line = string.Format("{0}\t\t{1}\t\t{2}", ex.Message, "-->", dateTime);
                         w.WriteLine(line);
                         w.Close();
@@ -457,7 +457,7 @@ namespace webapiControl.Clases
                         {
                             StreamWriter w = File.AppendText(errorFile);
                             // Error lines are the time, a tab and the message, with no arrow.
-                            w.WriteLine(string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:hh}:{0:mm}:{0:ss}\t{1}", DateTime.Now, pError));
+                            w.WriteLine(string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}\t{1}", DateTime.Now, pError));
                             w.Close();
                             w = null;
                         }
@@ -475,7 +475,7 @@ namespace webapiControl.Clases
                         string archivo_error = System.Configuration.ConfigurationManager.AppSettings["archivo_error"].ToString();
                         string errorFile = ruta_archivos + archivo_error;
                         StreamWriter w = new StreamWriter(errorFile.ToString(), true);
-                        string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:hh}:{0:mm}:{0:ss}", DateTime.Now);
+                        string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                         string line = string.Format("{0}\t\t{1}\t\t{2}", ex.Message, "-->", dateTime);
                         w.WriteLine(line);
                         w.Close();

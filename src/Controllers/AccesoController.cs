@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Web.Http;
 
@@ -25,7 +26,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }
@@ -46,7 +47,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }
@@ -66,7 +67,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }
@@ -86,7 +87,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }
@@ -106,7 +107,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }
@@ -126,7 +127,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }

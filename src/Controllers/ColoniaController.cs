@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Web.Http;
 
@@ -25,7 +26,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception e)
             {
-                ldata = e.Message;
+                return Content(HttpStatusCode.InternalServerError, e.Message);
             }
             return Ok(ldata);
         }

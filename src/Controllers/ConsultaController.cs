@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -33,9 +34,9 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Any failure, including in logging, becomes the response text with status 200.
-                // Callers cannot tell an error from data by status code.
-                Devolver = exs.Message;
+                // Any failure, including in logging, becomes the response text with status 500,
+                // so callers can tell an error from data by status code.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }
@@ -58,7 +59,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                Devolver = exs.Message;
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -31,7 +32,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                Devolver = exs.Message;
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }
@@ -46,7 +47,7 @@ namespace webapiControl.Controllers
             try
             {
                 // Logging happens before the call. A missing oEntrada throws here, and the caller
-                // receives the exception message as a normal 200 response.
+                // receives the exception message with status 500.
                 bool bRes = cTestigo.TestigoObjeto(ocorreo, ocorreo.oEntrada.Usuario, "Correo/AdmCorreo");
                 // The argument order must match AdministracionCorreos_pUP exactly. Swapping eMail
                 // and GUID, both likely strings, would still compile.
@@ -55,7 +56,7 @@ namespace webapiControl.Controllers
             catch (Exception exs)
             {
                 // The exception message replaces any partial result.
-                Devolver = exs.Message;
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -32,8 +33,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Failures come back as plain text with status 200.
-                Devolver = exs.Message;
+                // Failures come back as plain text with status 500.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

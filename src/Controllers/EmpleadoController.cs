@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -34,8 +35,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Every exception becomes status-200 text.
-                Devolver = exs.Message;
+                // Every exception becomes status-500 text.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

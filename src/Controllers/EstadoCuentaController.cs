@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -32,8 +33,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Errors are returned as text with HTTP 200.
-                Devolver = exs.Message;
+                // Errors are returned as text with HTTP 500.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

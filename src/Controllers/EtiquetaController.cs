@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -33,8 +34,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // The failure text is sent with status 200.
-                Devolver = exs.Message;
+                // The failure text is sent with status 500.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -33,8 +34,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Every exception becomes a 200 response carrying the message text.
-                Devolver = exs.Message;
+                // Every exception becomes a 500 response carrying the message text.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

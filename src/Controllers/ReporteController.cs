@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -29,8 +30,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Exceptions come back as status-200 text.
-                Devolver = exs.Message;
+                // Exceptions come back as status-500 text.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

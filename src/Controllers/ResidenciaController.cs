@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -31,7 +32,7 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                Devolver = exs.Message;
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }
@@ -57,8 +58,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // A failure in the batch returns only the exception message with status 200.
-                Devolver = exs.Message;
+                // A failure in the batch returns only the exception message with status 500.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -32,8 +33,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // Exceptions are returned as status-200 text.
-                Devolver = exs.Message;
+                // Exceptions are returned as status-500 text.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

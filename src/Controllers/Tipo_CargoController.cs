@@ -1,6 +1,7 @@
 namespace webapiControl.Controllers
 {
     using System;
+    using System.Net;
     using System.Net.Http;
     using System.Web;
     using System.Web.Http;
@@ -31,8 +32,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception exs)
             {
-                // The error message is returned with HTTP 200.
-                Devolver = exs.Message;
+                // The error message is returned with HTTP 500.
+                return Content(HttpStatusCode.InternalServerError, exs.Message);
             }
             return Ok(Devolver);
         }

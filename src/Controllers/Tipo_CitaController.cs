@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web.Http;
 using webapiControl.Clases;
 using webapiControl.Database;
@@ -32,8 +33,8 @@ namespace webapiControl.Controllers
             catch (Exception ex)
             {
                 // Any failure, including a null body or null oEntrada, is sent back as the message
-                // text with a 200 status.
-                retorno = ex.Message;
+                // text with a 500 status.
+                return Content(HttpStatusCode.InternalServerError, ex.Message);
             }
 
             return Ok(retorno);

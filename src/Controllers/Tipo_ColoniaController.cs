@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web.Http;
 using webapiControl.Clases;
 using webapiControl.Database;
@@ -30,9 +31,9 @@ namespace webapiControl.Controllers
             }
             catch (Exception ex)
             {
-                // Callers cannot tell success from failure by the status code, because both come
-                // back as 200 OK with text in the body.
-                retorno = ex.Message;
+                // Callers can tell success from failure by the status code: failures come back
+                // as 500 with text in the body.
+                return Content(HttpStatusCode.InternalServerError, ex.Message);
             }
 
             return Ok(retorno);

@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web.Http;
 using webapiControl.Clases;
 using webapiControl.Database;
@@ -30,8 +31,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception ex)
             {
-                // Exceptions are returned as their message inside a 200 response.
-                retorno = ex.Message;
+                // Exceptions are returned as their message inside a 500 response.
+                return Content(HttpStatusCode.InternalServerError, ex.Message);
             }
 
             return Ok(retorno);

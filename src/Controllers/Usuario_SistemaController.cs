@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web.Http;
 using webapiControl.Clases;
 using webapiControl.Database;
@@ -34,8 +35,8 @@ namespace webapiControl.Controllers
             }
             catch (Exception ex)
             {
-                // The exception message becomes the reply body, still with status 200.
-                retorno = ex.Message;
+                // The exception message becomes the reply body, with status 500.
+                return Content(HttpStatusCode.InternalServerError, ex.Message);
             }
 
             return Ok(retorno);

@@ -132,7 +132,7 @@ namespace webapiControl.Database
                 if (odataresult.Tables[0].Rows.Count == 0)
                 { jsonReturn = "ERROR : Usuario no existe"; }
 
-                if (odataresult.Tables[0].Rows[0]["Existe"].ToString() == "0")  //en lugar de 1 dejar el 0
+                else if (odataresult.Tables[0].Rows[0]["Existe"].ToString() == "0")  //en lugar de 1 dejar el 0
                 {
                     if (odataresult.Tables[0].Rows[0]["Bit_Usuario_Maestro"].ToString() == "0")
                         jsonReturn = "ERROR : Usuario no existe";
@@ -157,7 +157,7 @@ namespace webapiControl.Database
                     }
                 }
 
-                if (odataresult.Tables[0].Rows[0]["Existe"].ToString() == "1")
+                else if (odataresult.Tables[0].Rows[0]["Existe"].ToString() == "1")
                 {
                     jsonReturn = odataresult.Tables[0].Rows[0]["Id_Num_cnxSesion"].ToString() + ":1:" +
                                  odataresult.Tables[0].Rows[0]["Id_Usuario"].ToString() + ":" +
@@ -230,7 +230,7 @@ namespace webapiControl.Database
                 if (odataresult.Tables[0].Rows.Count == 0)
                 { jsonReturn = "ERROR : Usuario no existe"; }
 
-                jsonReturn = odataresult.Tables[0].Rows[0]["Id_Residencia"].ToString() + ":" + 
+                else jsonReturn = odataresult.Tables[0].Rows[0]["Id_Residencia"].ToString() + ":" + 
                                                         odataresult.Tables[0].Rows[0]["Existe"].ToString() + ":" + 
                                                         odataresult.Tables[0].Rows[0]["Bit_CambioClave"].ToString() + ":" + 
                                                         odataresult.Tables[0].Rows[0]["Bit_Activo"].ToString() + ":" + 
@@ -344,7 +344,7 @@ namespace webapiControl.Database
 
                 apl.exec("CambiaClave_pUP");
 
-                LogTrace.Graba_Sesion_Trace(pAmbiente, pUsuario, pClave, pId_Num_Aplicacion, pNom_Equipo, Id_Num_cnxSesion, Forma_Base, apl.sql, true, jsonReturn);
+                LogTrace.Graba_Sesion_Trace(pAmbiente, pUsuario, pClave, pId_Num_Aplicacion, pNom_Equipo, Id_Num_cnxSesion, Forma_Base, apl.sql);
                 LogTrace.GrabaTrace(pUsuario, apl.sql);
 
                 miConexion.Close();

@@ -50,7 +50,8 @@ namespace webapiControl.Tests
             servidor = "127.0.0.1," + puerto;
         }
 
-        /// <summary>Posts the body as JSON to api/{ruta} and returns the text the action answered.
+        /// <summary>Posts the body as JSON to api/{ruta} and returns the text the action answered
+        /// (an error status throws InvalidOperationException with the status and the body).
         /// Each ajuste is "key=value", a setting that differs from App.config.</summary>
         public string Post(string ruta, object cuerpo, params string[] ajustes)
         {
@@ -123,8 +124,10 @@ namespace webapiControl.Tests
                 using (var cliente = new HttpClient(new HttpServer(config)))
                 {
                     HttpResponseMessage respuesta = cliente.PostAsync("http://localhost/api/" + ruta, new StringContent(json, Encoding.UTF8, "application/json")).Result;
-                    respuesta.EnsureSuccessStatusCode();
-                    return JsonConvert.DeserializeObject<string>(respuesta.Content.ReadAsStringAsync().Result);
+                    string texto = respuesta.Content.ReadAsStringAsync().Result;
+                    if (!respuesta.IsSuccessStatusCode)
+                        throw new InvalidOperationException((int)respuesta.StatusCode + " " + texto);
+                    return JsonConvert.DeserializeObject<string>(texto);
                 }
             }
         }
