@@ -24,8 +24,8 @@ namespace webapiControl.Database
             SqlConnection _conexion_log = new SqlConnection();
             clsStoredProcedure sp = new clsStoredProcedure(_conexion_log);
             CCryptorEngine encryp = new CCryptorEngine();
-            String txPWDencodeLog = encryp.Desencriptar(lclave_log);
-            string conexion = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + txPWDencodeLog;
+            String clave_desencriptar = encryp.Desencriptar(lclave_log);
+            string conexion = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + clave_desencriptar;
 
 
             try

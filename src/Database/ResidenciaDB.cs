@@ -42,12 +42,12 @@ namespace webapiControl.Database
             clsStoredProcedure spCommand = new clsStoredProcedure(cnx_sql);
 
 
-            CCryptorEngine objClave_Envia = new CCryptorEngine();
+            CCryptorEngine objEncryptor = new CCryptorEngine();
             // Outside the try block, so decryption errors are not reported through the ERROR[...]
             // return value.
-            string kInput = objClave_Envia.Desencriptar(lclave_log);
+            string clave_desencriptar = objEncryptor.Desencriptar(lclave_log);
 
-            string con = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + kInput;
+            string con = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + clave_desencriptar;
 
 
             try
@@ -121,11 +121,11 @@ namespace webapiControl.Database
             clsStoredProcedure spCommand = new clsStoredProcedure(cnx_sql);
 
 
-            CCryptorEngine objClave_Envia = new CCryptorEngine();
+            CCryptorEngine objEncryptor = new CCryptorEngine();
             // Runs before the try, so an exception here bypasses the ERROR[...] handling.
-            string kInput = objClave_Envia.Desencriptar(lclave_log);
+            string clave_desencriptar = objEncryptor.Desencriptar(lclave_log);
 
-            string con = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + kInput;
+            string con = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + clave_desencriptar;
 
 
             try

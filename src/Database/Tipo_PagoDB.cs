@@ -40,11 +40,11 @@ namespace webapiControl.Database
             clsStoredProcedure spCommand = new clsStoredProcedure(cnx_sql);
 
 
-            CCryptorEngine objClave_Envia = new CCryptorEngine();
+            CCryptorEngine objEncryptor = new CCryptorEngine();
             // This runs outside the try block, so its exceptions reach the caller.
-            string kInput = objClave_Envia.Desencriptar(lclave_log);
+            string clave_desencriptar = objEncryptor.Desencriptar(lclave_log);
 
-            string con = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + kInput;
+            string con = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + clave_desencriptar;
 
 
             try
