@@ -91,8 +91,8 @@ namespace webapiControl.Database
 
                 // The DataSet is serialized whole, so callers receive every table and row the
                 // procedure returned.
-                string VR_Jason = Newtonsoft.Json.JsonConvert.SerializeObject(dstDatos);
-                return VR_Jason;
+                string VR_Json = Newtonsoft.Json.JsonConvert.SerializeObject(dstDatos);
+                return VR_Json;
             }
             catch (Exception ex)
             {
@@ -146,8 +146,8 @@ namespace webapiControl.Database
                 objTraceLog.GrabaTrace(pUsuario, VR_StoreProcedure.sql);
                 conexion.Close();
 
-                string VR_Jason = Newtonsoft.Json.JsonConvert.SerializeObject(dstDatos);
-                return VR_Jason;
+                string VR_Json = Newtonsoft.Json.JsonConvert.SerializeObject(dstDatos);
+                return VR_Json;
             }
             catch (Exception ex)
             {

@@ -70,8 +70,8 @@ namespace webapiControl.Database
                 objTraceLog.GrabaTrace(pUsuario, VR_StoreProcedure.sql);
                 conexion.Close();
 
-                string VR_Jason = Newtonsoft.Json.JsonConvert.SerializeObject(dstDatos);
-                return VR_Jason;
+                string VR_Json = Newtonsoft.Json.JsonConvert.SerializeObject(dstDatos);
+                return VR_Json;
             }
             catch (Exception ex)
             {
