@@ -211,7 +211,7 @@ namespace webapiControl.Clases
                     // Order: user, command, error flag, message, encryption flag.
                     SP.parametros.add(pUsuario);
                     SP.parametros.add(pComando);
-                    SP.parametros.add((object)pError);
+                    SP.parametros.add(pError);
                     SP.parametros.add(pMensajeError);
                     SP.parametros.add(id_encriptado);
                     SP.exec("logRegistraTraceAplicacion_pUP");
@@ -321,7 +321,7 @@ namespace webapiControl.Clases
                         string errorFile = ruta_trace + NombreArchivoUsuario(pUsuario) + "_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + ".log";
                         try
                         {
-                            StreamWriter w = new StreamWriter(errorFile.ToString(), true);
+                            StreamWriter w = new StreamWriter(errorFile, true);
                             string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                             // Each line holds the command, two tabs, "-->", two tabs and the local
                             // time.
@@ -345,7 +345,7 @@ namespace webapiControl.Clases
                         string ruta_archivos = System.Configuration.ConfigurationManager.AppSettings["ruta_archivos"].ToString();
                         string archivo_error = System.Configuration.ConfigurationManager.AppSettings["archivo_error"].ToString();
                         string errorFile = ruta_archivos + archivo_error;
-                        StreamWriter w = new StreamWriter(errorFile.ToString(), true);
+                        StreamWriter w = new StreamWriter(errorFile, true);
                         string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                         string line = string.Format("{0}\t\t{1}\t\t{2}", ex.Message, "-->", dateTime);
                         w.WriteLine(line);
@@ -390,7 +390,7 @@ namespace webapiControl.Clases
                         string errorFile = ruta_trace + NombreArchivoUsuario(pUsuario) + "_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + ".log";
                         try
                         {
-                            StreamWriter w = new StreamWriter(errorFile.ToString(), true);
+                            StreamWriter w = new StreamWriter(errorFile, true);
                             string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                             string line = string.Format("{0}\t\t{1}\t\t{2}", strnewLine, "-->", dateTime);
 
@@ -410,7 +410,7 @@ namespace webapiControl.Clases
                         string ruta_archivos = System.Configuration.ConfigurationManager.AppSettings["ruta_archivos"].ToString();
                         string archivo_error = System.Configuration.ConfigurationManager.AppSettings["archivo_error"].ToString();
                         string errorFile = ruta_archivos + archivo_error;
-                        StreamWriter w = new StreamWriter(errorFile.ToString(), true);
+                        StreamWriter w = new StreamWriter(errorFile, true);
                         string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                         string line = string.Format("{0}\t\t{1}\t\t{2}", ex.Message, "-->", dateTime);
                         w.WriteLine(line);
@@ -474,7 +474,7 @@ namespace webapiControl.Clases
                         string ruta_archivos = System.Configuration.ConfigurationManager.AppSettings["ruta_archivos"].ToString();
                         string archivo_error = System.Configuration.ConfigurationManager.AppSettings["archivo_error"].ToString();
                         string errorFile = ruta_archivos + archivo_error;
-                        StreamWriter w = new StreamWriter(errorFile.ToString(), true);
+                        StreamWriter w = new StreamWriter(errorFile, true);
                         string dateTime = string.Format("{0:dd}/{0:MM}/{0:yyyy} {0:HH}:{0:mm}:{0:ss}", DateTime.Now);
                         string line = string.Format("{0}\t\t{1}\t\t{2}", ex.Message, "-->", dateTime);
                         w.WriteLine(line);

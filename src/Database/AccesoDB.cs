@@ -107,7 +107,6 @@ namespace webapiControl.Database
             DataSet odataresult = new DataSet();
             int sqlCnxSesion = 0;
             int sqlTipoOperacion = 0;
-            string Datos_Usuario = string.Empty;
 
 
             SqlConnection miConexion = new SqlConnection();
@@ -204,7 +203,6 @@ namespace webapiControl.Database
             DataSet odataresult = new DataSet();
             int sqlCnxSesion = 0;
             int sqlTipoOperacion = 0;
-            string Datos_Usuario = string.Empty;
 
 
             SqlConnection miConexion = new SqlConnection();
@@ -264,7 +262,6 @@ namespace webapiControl.Database
             TraceLog LogTrace = new TraceLog();
             string jsonReturn = string.Empty;
             DataSet odataresult = new DataSet();
-            string Datos_Usuario = string.Empty;
 
 
             SqlConnection miConexion = new SqlConnection();
@@ -321,7 +318,6 @@ namespace webapiControl.Database
             TraceLog LogTrace = new TraceLog();
             string jsonReturn = string.Empty;
             DataSet odataresult = new DataSet();
-            string Datos_Usuario = string.Empty;
 
 
             SqlConnection miConexion = new SqlConnection();

@@ -52,7 +52,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 // Clears any parameters left from an earlier call, so the list holds only this
                 // call's values.
                 VR_StoreProcedure.reset();
@@ -133,7 +133,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 VR_StoreProcedure.parametros.add(pId_Usuario);
                 VR_StoreProcedure.parametros.add(pCve_Operacion);

@@ -40,7 +40,7 @@ namespace webapiControl.Database
             string vCadenaConexion = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + vDesencriptado;
             try
             {
-                conexion.ConnectionString = vCadenaConexion;; ;
+                conexion.ConnectionString = vCadenaConexion;
                 // Clears parameters from any earlier call before the positional list is rebuilt.
                 VR_StoreProcedure.reset();
                 // Parameters are bound by position. The add order must match the procedure's

@@ -42,7 +42,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 // Resets the parameter list so no values from earlier use remain.
                 VR_StoreProcedure.reset();
                 // Parameter order is positional and must match the procedure. User and operation
@@ -106,7 +106,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 VR_StoreProcedure.parametros.add(pId_Usuario);
                 VR_StoreProcedure.parametros.add(pCve_Operacion);

@@ -40,7 +40,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 // Positional binding. The petty cash id is added last here, after the amount, and
                 // must stay in the slot the procedure expects.

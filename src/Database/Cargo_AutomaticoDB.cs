@@ -42,7 +42,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 // Bound by position. The automatic charge id goes last and must keep that place to
                 // match the procedure.

@@ -39,7 +39,7 @@ namespace webapiControl.Database
             string vCadenaConexion = "server=" + lservidor + ";database=" + lbasedatos + ";uid=" + lusuario_log + ";pwd=" + vDesencriptado;
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 // Parameter order is positional and must match Cargos_pUP. Payment date is always
                 // sent, even when the paid flag is false.

@@ -41,7 +41,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 // Parameters are positional. Keep the add order in step with Categoria_pUP's
                 // signature.

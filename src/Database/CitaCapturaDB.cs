@@ -40,7 +40,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 // Positional binding. Here the resident id precedes the appointment id, unlike in
                 // Cita_pUP, so the order must follow this procedure's own signature.

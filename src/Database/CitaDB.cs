@@ -41,7 +41,7 @@ namespace webapiControl.Database
 
             try
             {
-                conexion.ConnectionString = vCadenaConexion; ;
+                conexion.ConnectionString = vCadenaConexion;
                 VR_StoreProcedure.reset();
                 // Parameters are positional. The appointment id comes before the resident id here,
                 // matching Cita_pUP rather than CitaCaptura_pUP.
